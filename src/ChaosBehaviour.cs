@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+/// <summary>
+/// Holds no members, so attaching it adds no behaviour.
+/// </summary>
+public class ChaosBehaviour : MonoBehaviour {
+
+
+}

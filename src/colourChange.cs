@@ -1,0 +1,24 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public class colourChange : MonoBehaviour
+{
+    // Start is called before the first frame update
+    void Start()
+    {
+        // Loads the next scene by build index after 5.2 s.
+        this.Invoke("next", 5.2f);
+    }
+
+    public void next()
+    {
+        SceneManager.LoadScene(SceneManager.GetActiveScene().buildIndex + 1);
+    }
+
+    public void Update()
+    {
+        // Background blends between the two colours over 3.4 to 3.6 s. Lerp clamps outside that
+        // window.
+        Camera.main.backgroundColor = Color.Lerp(new Color(0.22352941f, 0.15294118f, 0.24705882f), new Color(0.14117648f, 0.14117648f, 0.14117648f), (Time.time - 3.4f) / 0.2f);
+    }
+}

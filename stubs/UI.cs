@@ -40,15 +40,7 @@ namespace UnityEngine.UI
 
     public class Image : Graphic
     {
-        public Sprite sprite;
-        Sprite overridden;
-
-        // Falls back to sprite while no override is set.
-        public Sprite overrideSprite
-        {
-            get { return overridden != null ? overridden : sprite; }
-            set { overridden = value; }
-        }
+        public Sprite overrideSprite;
     }
 
     public class RawImage : Graphic

@@ -121,7 +121,7 @@ public static partial class Scenes
             var smObj = Obj("SlalomManager");
             smObj.AddComponent<SlalomManager>();
             Sound(smObj);
-            var bonus = Txt("SlalomBonus", ui, "-1");
+            var bonus = Txt("SlalomBonus", ui, "0");
             var sb = bonus.gameObject.AddComponent<SlalomBonusScore>();
             sb.text = bonus;
             sb.score = score.gameObject;

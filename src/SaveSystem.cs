@@ -40,8 +40,11 @@ public static class SaveSystem
 
     public static void Report(int score){
         string[] board = new string[] {"LEADERBOARD_ID_ENDLESS","LEADERBOARD_ID_CHAOS","LEADERBOARD_ID_CHECKPOINT","LEADERBOARD_ID_SLALOM","LEADERBOARD_ID_TINY","LEADERBOARD_ID_DOUBLE"};
-        // returnFrame gives 6 for Daily and 50 for an unknown scene, both past the six-entry
-        // array, so this call is only valid from the six ranked scenes.
+        // returnFrame gives 6 for Daily and 50 for an unknown scene: they have no board, so nothing
+        // is reported.
+        if(returnFrame() >= board.Length){
+            return;
+        }
         Social.ReportScore(score, board[returnFrame()], success => {return;});
         Social.ReportScore(Mathf.RoundToInt(returnOverall()), "LEADERBOARD_ID_OVERALL", success => {return;});
     }

@@ -29,10 +29,12 @@ public class SlalomManager : MonoBehaviour
         if(passed >= 2){
             ColourID++;
             score.PassedCheckpoint();
+            FindObjectOfType<SlalomBonusScore>().Add(1);
             GetComponent<AudioSource>().Play();
             passed = 0;
         }
         else if(passed < 0 && reset == false){
+            FindObjectOfType<SlalomBonusScore>().NoMoreBonus();
             GameObject.FindGameObjectWithTag("Player").GetComponent<playerCollision>().Breakup();
             reset = true;
         }

@@ -105,8 +105,14 @@ public class doubleManager : MonoBehaviour
         spawner.Continue();
     }
 
+    /// <summary>
+    /// Freezes the checkpoints still in flight, as shutdown freezes the obstacles and the spawner.
+    /// </summary>
     public void End()
     {
-
+        foreach (CheckpointObject checkpoint in FindObjectsOfType<CheckpointObject>())
+        {
+            checkpoint.GetComponent<ObstacleMovement>().enabled = false;
+        }
     }
 }

@@ -91,7 +91,7 @@ public class gameManager : MonoBehaviour
     }
     public void CompleteLevel1()
     {
-        
+        completeLevelUI.SetActive(true);
     }
     public void EndGame()//dead
     {
@@ -226,7 +226,7 @@ public class gameManager : MonoBehaviour
     /// </summary>
     public void shutdown()
     {
-        GameObject.Find("BlockSpawner").GetComponent<BlockSpawner>().enabled = false;
+        GameObject.Find("BlockSpawner").GetComponent<MonoBehaviour>().enabled = false;
 
         list = GameObject.FindGameObjectsWithTag("Obstacle");
         for (int i = 0; i < list.Length; i++)

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's physics (Rigidbody, Collider, BoxCollider, Collision): plain
 // gravity and velocity, frozen axes, solid colliders without a body, axis-aligned box contacts that
-// send OnCollisionEnter / OnTriggerEnter. No rotation dynamics beyond spin, no friction.
+// send OnCollisionEnter / OnTriggerEnter, friction on the ground. No slopes, no rotation dynamics
+// beyond spin.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -70,7 +71,7 @@ namespace UnityEngine
 
     internal static class PhysicsWorld
     {
-        const float Gravity = -9.81f, Touch = 0.01f;
+        const float Gravity = -9.81f, Touch = 0.01f, Friction = 0.6f;
         internal static HashSet<(int, int)> contacts = new HashSet<(int, int)>();
 
         internal static void Step(float dt)
@@ -102,7 +103,10 @@ namespace UnityEngine
                     var (a0, a1) = own.Bounds; var (b0, b1) = s.Bounds;
                     if (!Overlap(a0, a1, b0, b1, 0)) continue;
                     t.position += new Vector3(0, b1.y - a0.y, 0);
-                    if (rb.velocity.y < 0) rb.velocity = new Vector3(rb.velocity.x, 0, rb.velocity.z);
+                    // Resting on it, the body loses sideways speed to friction.
+                    var flat = new Vector3(rb.velocity.x, 0, rb.velocity.z);
+                    float speed = flat.magnitude, slowed = Math.Max(0, speed - Friction * -Gravity * dt);
+                    rb.velocity = (speed > 0 ? flat * (slowed / speed) : flat) + new Vector3(0, Math.Max(0, rb.velocity.y), 0);
                 }
             }
 

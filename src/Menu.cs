@@ -141,10 +141,11 @@ public class Menu : MonoBehaviour {
         Advertisement.Banner.Hide(true);
         FindObjectOfType<BannerAd>().HideBanner();
         click();
-        // Double mode is not loaded here. It needs 50 coins, and with less the continue button is
-        // disabled. DoubleScene does the charge and load.
+        // Double mode is not loaded here: its panel shows. It needs 50 coins, and with less the
+        // continue button is disabled. DoubleScene does the charge and load.
         if (scene == "Double")
         {
+            DoublePanel.SetActive(true);
             if(PlayerPrefs.GetInt("Coins", 0) < 50)
             {
                 continueButton.interactable = false;

@@ -54,7 +54,6 @@ public class Rewards : MonoBehaviour
 	{
 		PlayerPrefs.SetString("Time", DateTime.Today.ToBinary().ToString());
 
-		str = "";
 		for (int i = 0; i < amounts.Length; i++)
 		{
 			GameObject tempObj = Instantiate(rewardPanel, transform);
@@ -93,6 +92,7 @@ public class Rewards : MonoBehaviour
 
 		if (Difference == 0)
 		{
+			dayReached = PlayerPrefs.GetInt("Streak", 0);
 			return false;
 		}
 		else if (Difference == 1)

@@ -13,7 +13,7 @@ public class PlayerData
     public PlayerData()
     { 
         
-        shuffle = PlayerPrefs.GetInt("Shuffle");
+        shuffle = PlayerPrefs.GetInt("shuffle");
         coins = PlayerPrefs.GetInt("Coins", 0);
 
         currentMat = PlayerPrefs.GetInt("Material", 0);

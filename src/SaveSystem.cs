@@ -63,7 +63,7 @@ public static class SaveSystem
             PlayerData data = formatter.Deserialize(stream) as PlayerData;
             stream.Close();
 
-            PlayerPrefs.SetInt("Shuffle", data.shuffle);
+            PlayerPrefs.SetInt("shuffle", data.shuffle);
             PlayerPrefs.SetInt("Coins", data.coins);
             PlayerPrefs.SetInt("Material", data.currentMat);
             // Loop bounds must match the array lengths PlayerData writes (75 materials, 7 scenes,

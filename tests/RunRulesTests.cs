@@ -156,4 +156,19 @@ public class RunRulesTests
             Assert.True(LC.continueButton == null && LC.watchAd == null, mode);
         }
     }
+
+    [Fact]
+    public void AHundredPointGameOverReportsTheModesAchievementAndTheSpaceSkinReportsItsOwn()
+    {
+        Load("Chaos", 1, () => { PlayerPrefs.SetInt("Material", 29); PlayerPrefs.SetInt("Store29", 1); PlayerPrefs.SetInt("Theme", 4); });
+        Assert.Equal(100.0, Social.progress["ACHIEVEMENT_ID_PLACEHOLDER_2"]);
+        One<Score>().counter = 99;
+        Game.Until(() => Points == 100, 1.5f);
+        P.GetComponent<playerCollision>().Breakup();
+        Over(3);
+        Assert.Equal(100.0, Social.progress["ACHIEVEMENT_CHAOS_MASTER_ID"]);
+        Assert.False(Social.progress.ContainsKey("ACHIEVEMENT_CENTURION_ID"));
+        Assert.Equal(new long[] { 100 }, Social.scores["LEADERBOARD_ID_CHAOS"]);
+        Assert.Equal(Mathf.RoundToInt(SaveSystem.returnOverall()), Social.scores["LEADERBOARD_OVERALL_ID_1"].Single());
+    }
 }

@@ -51,8 +51,9 @@ public static class SaveSystem
 
     public static void LoadPlayer(){
         string path = Application.persistentDataPath + "/player.cube";
-        // A missing file resets progress to defaults below: only material 0 owned, no high scores,
-        // every shape locked (2).
+        // A missing or unreadable file resets progress to defaults below: only material 0 owned,
+        // no high scores, every shape locked (2).
+        PlayerData data = null;
         if(File.Exists(path)){
             BinaryFormatter formatter = new BinaryFormatter();
             // The binder limits deserialisation to PlayerData plus primitives, strings and arrays
@@ -60,9 +61,17 @@ public static class SaveSystem
             formatter.Binder = new PlayerDataBinder();
             FileStream stream = new FileStream(path, FileMode.Open);
 
-            PlayerData data = formatter.Deserialize(stream) as PlayerData;
-            stream.Close();
+            try{
+                data = formatter.Deserialize(stream) as PlayerData;
+            }
+            catch(SerializationException){
+            }
+            finally{
+                stream.Close();
+            }
+        }
 
+        if(data != null){
             PlayerPrefs.SetInt("shuffle", data.shuffle);
             PlayerPrefs.SetInt("Coins", data.coins);
             PlayerPrefs.SetInt("Material", data.currentMat);

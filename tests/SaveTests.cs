@@ -1,5 +1,4 @@
 using System.IO;
-using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 using Xunit;
@@ -42,13 +41,26 @@ public class SaveTests
         Assert.Equal(0, PlayerPrefs.GetInt("Scene3", 9));
     }
 
-    [Fact]
-    public void ASaveFileHoldingAnotherTypeIsRefused()
+    // A refused type, a plain array and a truncated save each leave the defaults, as no file does.
+    [Theory]
+    [InlineData("refused")]
+    [InlineData("array")]
+    [InlineData("truncated")]
+    public void ASaveFileHoldingAnotherTypeOrCutShortIsRefusedAndTheDefaultsSet(string content)
     {
         Game.Fresh();
-        using (var stream = File.Create(Path.Combine(Application.persistentDataPath, "player.cube")))
-            new BinaryFormatter().Serialize(stream, new System.Collections.Generic.Dictionary<string, int> { ["Coins"] = 9999 });
-        Assert.Throws<SerializationException>(() => SaveSystem.LoadPlayer());
-        Assert.NotEqual(9999, PlayerPrefs.GetInt("Coins"));
+        PlayerPrefs.SetInt("Coins", 50);
+        SaveSystem.SavePlayer();
+        string path = Path.Combine(Application.persistentDataPath, "player.cube");
+        byte[] saved = File.ReadAllBytes(path);
+        using (var stream = File.Create(path))
+        {
+            if (content == "refused") new BinaryFormatter().Serialize(stream, new System.Collections.Generic.Dictionary<string, int> { ["Coins"] = 9999 });
+            if (content == "array") new BinaryFormatter().Serialize(stream, new[] { 9999 });
+            if (content == "truncated") stream.Write(saved, 0, saved.Length / 2);
+        }
+        SaveSystem.LoadPlayer();
+        Assert.Equal(0, PlayerPrefs.GetInt("Coins", 9));
+        Assert.Equal(1, PlayerPrefs.GetInt("Store0"));
     }
 }

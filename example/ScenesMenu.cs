@@ -17,7 +17,7 @@ public static partial class Scenes
         Box("Floor", Vector3.zero, new Vector3(6, 1, 6));
         var cube = PlayerCube("MenuCube", new Vector3(0, 1.5f, 0), true);
         cube.AddComponent<MenuCube>();
-        Obj("BannerAd").AddComponent<BannerAd>();
+        Obj("BannerAd").AddComponent<BannerAd>().testMode = true;
         Obj("SaveManager").AddComponent<SaveManager>();
         Obj("Purchaser").AddComponent<Purchaser>();
         var music = Obj("MenuMusic", null, "Music");

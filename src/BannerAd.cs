@@ -14,14 +14,14 @@ public class BannerAd : MonoBehaviour
 		// Ads start only when NoAds does not hold 4972; Update checks the same value every frame
 		// and hides the banner once it is set.
 		if (PlayerPrefs.GetInt("NoAds", 0) != 4972) {
-			Advertisement.Initialize(gameID, false);
+			Advertisement.Initialize(gameID, testMode);
 			StartCoroutine(ShowBannerWhenReady());
 		}
 	}
 
 	IEnumerator ShowBannerWhenReady()
 	{
-		while (!Advertisement.IsReady("banner")) {
+		while (!Advertisement.IsReady(bannerPlacement)) {
 			yield return new WaitForSeconds(0.5f);
 		}
 		Advertisement.Banner.Show(bannerPlacement);

@@ -9,8 +9,8 @@ public class SaveManager : MonoBehaviour
     void Awake()
     {
         SaveSystem.LoadPlayer();
-        SignIn();
         GooglePlayGames.PlayGamesPlatform.Activate();
+        SignIn();
     }
 
     public void SignIn()

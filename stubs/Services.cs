@@ -1,7 +1,7 @@
 // Stand-ins for the game's online services: Unity Ads (UnityEngine.Advertisements: no ads are served,
 // a placeholder ad "plays" to the end at once), Unity IAP (UnityEngine.Purchasing: the store knows the
 // configured products but every purchase is declined, nothing is granted), Social / Game Center /
-// Google Play Games (sign-in succeeds, scores and achievements are kept in memory and printed) and
+// Google Play Games (sign-in succeeds once Play Games is activated, scores and achievements are kept in memory and printed) and
 // XR settings (the device name is only recorded).
 using System;
 using System.Collections.Generic;
@@ -18,13 +18,13 @@ namespace UnityEngine.Advertisements
 
     public static class Advertisement
     {
-        public static bool initialized;
+        public static bool initialized, testMode;
         // Result every shown ad reports; a test may set Skipped or Failed.
         public static ShowResult nextResult = ShowResult.Finished;
         // Placements shown, in order.
         public static List<string> shown = new List<string>();
 
-        public static void Initialize(string gameId, bool testMode) { initialized = true; }
+        public static void Initialize(string gameId, bool testMode) { initialized = true; Advertisement.testMode = testMode; }
 
         public static bool IsReady(string placementId) { return initialized; }
 
@@ -46,7 +46,7 @@ namespace UnityEngine.Advertisements
 
         internal static void Reset()
         {
-            initialized = false;
+            initialized = testMode = false;
             nextResult = ShowResult.Finished;
             shown.Clear();
             Banner.showing = false;
@@ -191,9 +191,10 @@ namespace UnityEngine.SocialPlatforms
 
         public void Authenticate(Action<bool> callback)
         {
-            authenticated = Social.succeed;
-            Debug.Log("[Social] Authenticate " + Social.succeed);
-            callback?.Invoke(Social.succeed);
+            // Before PlayGamesPlatform.Activate the default platform answers: it has no Play Games account.
+            authenticated = Social.succeed && GooglePlayGames.PlayGamesPlatform.active;
+            Debug.Log("[Social] Authenticate " + authenticated);
+            callback?.Invoke(authenticated);
         }
     }
 }

@@ -165,7 +165,7 @@ public partial class MenuTests
     public void TheBannerShowsWhenReadyUnlessNoAdsIsSet()
     {
         Menu();
-        Assert.True(Advertisement.initialized && Advertisement.Banner.showing);
+        Assert.True(Advertisement.initialized && Advertisement.testMode && Advertisement.Banner.showing);
         Assert.Contains("Shown", Debug.logs);
         Menu(() => PlayerPrefs.SetInt("NoAds", 4972));
         Assert.False(Advertisement.initialized || Advertisement.Banner.showing);

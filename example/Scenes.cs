@@ -148,7 +148,7 @@ public static partial class Scenes
         var root = Obj("SpecialCube");
         var d = root.AddComponent<DifferentSidedMat>();
         d.dice = Mats("Dice", 6); d.earth = Mats("Earth", 6); d.box = Mats("Box", 6); d.basket = Mats("Basket", 6);
-        d.tennis = Mats("Tennis", 6); d.will = Mats("Will", 6); d.pool = Mats("Pool", 16); d.poolColours = Colours(16);
+        d.tennis = Mats("Tennis", 6); d.will = Mats("Will", 6); d.pool = Mats("Pool", 15); d.poolColours = Colours(15);
         var faces = new[] { new Vector3(1, 0, 0), new Vector3(-1, 0, 0), new Vector3(0, 1, 0), new Vector3(0, -1, 0), new Vector3(0, 0, 1), new Vector3(0, 0, -1) };
         for (int i = 0; i < 6; i++)
             Place(Obj("Face" + i, root), faces[i] * 0.5f, Vector3.one).AddComponent<Renderer>().sharedMaterial = new Material("Face" + i);

@@ -50,7 +50,7 @@ public class DifferentSidedMat : MonoBehaviour
         }
         else if (PlayerPrefs.GetInt("Material", 0) == 58) {
             // A single random index is shared by every child of the pool skin.
-            int random = UnityEngine.Random.Range(0, 16);
+            int random = UnityEngine.Random.Range(0, 15);
             for (int i = 0; i < transform.childCount; i++) {
                 // Child 1 takes pool[random]. The others take pool[0] tinted with the matching
                 // colour.

@@ -228,10 +228,13 @@ public class ShopTests
         Assert.NotNull(cube.GetComponent<DifferentSidedMat>());
         Assert.Equal(Enumerable.Range(0, 6).Select(i => "Earth" + i), cube.transform.Cast<Transform>().Select(t => t.GetComponent<Renderer>().sharedMaterial.name));
 
-        Load("Endless", "Material=58 Store58=1");
+        // Seed 10 draws the last of the 15 pool entries.
+        Load("Endless", "Material=58 Store58=1", seed: 10);
         cube = Worn("SpecialCube(Clone)");
         Assert.False(Player.GetComponent<Renderer>().enabled);
         Assert.StartsWith("Pool0", cube.transform.GetChild(0).GetComponent<Renderer>().sharedMaterial.name);
+        Assert.StartsWith("Pool14", cube.transform.GetChild(1).GetComponent<Renderer>().sharedMaterial.name);
+        Game.NoErrors();
         Assert.Same(Player.GetComponent<PlayerMaterial>().brokenShapes[7], Player.GetComponent<playerCollision>().stackObject);
     }
 

@@ -18,4 +18,9 @@ public class frontRamp : MonoBehaviour
         // Follows the player just below and in front of it every physics step.
         transform.position = player.position + new Vector3(0, -0.5f, 0.6f);
     }
+
+    void OnDestroy()
+    {
+        followPlayer.frontPower = false;
+    }
 }

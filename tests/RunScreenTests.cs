@@ -77,7 +77,6 @@ public class RunScreenTests
     [Fact]
     public void CameraFollowsInThirdOrFirstPersonZoomsWithCheckpointSpeedAndRisesWithTheFrontRamp()
     {
-        followPlayer.frontPower = false;
         Load("Endless", 1);
         var cam = Camera.main;
         Vector3 p = P.transform.position;
@@ -100,12 +99,18 @@ public class RunScreenTests
         Near(p + new Vector3(0, -0.5f, 0.6f), One<frontRamp>().transform.position);
         Assert.Equal(3 + (p.y + 6.25f) / 7.25f, cam.transform.position.y - p.y, 1);
         Assert.Equal(59 + p.y + 15, cam.fieldOfView, 1);
+        // A reload removes the ramp, and the camera comes back down.
+        Game.Go("Endless");
+        Engine.Step();
+        cam = Camera.main;
+        p = P.transform.position;
+        Assert.Equal((p.y + 6.25f) / 7.25f, cam.transform.position.y - p.y, 1);
+        Assert.Equal(59 + p.y, cam.fieldOfView, 1);
 
         GM.pauseCanvas.GetComponent<PauseMenu>().View();
         Engine.Step();
         Near(P.transform.position, cam.transform.position);
         Assert.Equal(Quaternion.identity, cam.transform.rotation);
-        followPlayer.frontPower = false;
 
         Load("Checkpoint", 1);
         Game.Run(2);

@@ -59,9 +59,9 @@ public class SlalomBonusScore : MonoBehaviour
         }
         // number restarts at 0, so the next run's first bonus is 0.
         number = 0;
-        // Floors the bonus into the score; "-1" then marks that no bonus is running, and floors to
-        // -1 if this is called again before Add.
-        score.GetComponent<Text>().text = (int.Parse(score.GetComponent<Text>().text) + Mathf.FloorToInt(float.Parse(text.text))) + "";
+        // Floors the bonus into the score; "-1" then marks that no bonus is running, and adds
+        // nothing if this is called again before Add.
+        score.GetComponent<Text>().text = (int.Parse(score.GetComponent<Text>().text) + Mathf.FloorToInt(Mathf.Max(0, float.Parse(text.text)))) + "";
         text.text = "-1";
     }
 }

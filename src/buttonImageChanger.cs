@@ -13,7 +13,7 @@ public class buttonImageChanger : MonoBehaviour
     {
        button = GetComponent<Button>();
        // With no key set, the toggle still flips but is not saved.
-       if(MusicOrSound != null)
+       if(!string.IsNullOrEmpty(MusicOrSound))
        {
             status = PlayerPrefs.GetInt(MusicOrSound, 0);
        }
@@ -29,7 +29,7 @@ public class buttonImageChanger : MonoBehaviour
     {
         // Flips between 0 and 1.
         status = status * (-1) + 1;
-        if(MusicOrSound != null)
+        if(!string.IsNullOrEmpty(MusicOrSound))
         {
             PlayerPrefs.SetInt(MusicOrSound, status);
         }

@@ -1,8 +1,8 @@
 // Stand-ins for the game's online services: Unity Ads (UnityEngine.Advertisements: no ads are served,
 // a placeholder ad "plays" to the end at once), Unity IAP (UnityEngine.Purchasing: the store knows the
 // configured products but every purchase is declined, nothing is granted), Social / Game Center /
-// Google Play Games (sign-in succeeds once Play Games is activated, scores and achievements are kept in memory and printed) and
-// XR settings (the device name is only recorded).
+// Google Play Games (sign-in succeeds once Play Games is activated, scores and achievements are kept
+// in memory and printed) and XR settings (the device name is only recorded).
 using System;
 using System.Collections.Generic;
 using System.Linq;

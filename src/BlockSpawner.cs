@@ -50,19 +50,19 @@ public class BlockSpawner : MonoBehaviour {
                 // Stages by seconds since level load, as (min blocks, max blocks, ramp weight,
                 // stack weight).
                 if (Time.timeSinceLevelLoad <= 20) {
-                    Stage1(1, 3, 10, 5);
+                    Stage(1, 3, 10, 5);
                 }
                 else if (Time.timeSinceLevelLoad <= 30) {
-                    Stage1(2, 4, 8, 4);
+                    Stage(2, 4, 8, 4);
                 }
                 else if (Time.timeSinceLevelLoad <= 40) {
-                    Stage1(2, 5, 6, 3);
+                    Stage(2, 5, 6, 3);
                 }
                 else if (Time.timeSinceLevelLoad <= 60) {
-                    Stage1(3, 6, 5, 2);
+                    Stage(3, 6, 5, 2);
                 }
                 else {
-                    Stage1(4, 5, 6, 3);
+                    Stage(4, 5, 6, 3);
                 }
             }
         
@@ -74,7 +74,7 @@ public class BlockSpawner : MonoBehaviour {
     }
 
 
-    private void Stage1(int min, int max, int ramp, int stack) {
+    private void Stage(int min, int max, int ramp, int stack) {
         // Picks min..max distinct block lanes. max must not exceed spawnPoints.Length, or the
         // retry loop cannot find a free lane.
         int random = UnityEngine.Random.Range(min, max + 1);

@@ -49,19 +49,19 @@ public class CheckpointBlockSpawner : MonoBehaviour {
                     // var rises by one per passed checkpoint, so difficulty steps with
                     // checkpoints, not time: thresholds 5, 10, 20 and 30.
                     if (var <= 5) {
-                        Stage1(1, 3, 10, 5);
+                        Stage(1, 3, 10, 5);
                     }
                     else if (var <= 10) {
-                        Stage1(2, 4, 8, 4);
+                        Stage(2, 4, 8, 4);
                     }
                     else if (var <= 20) {
-                        Stage1(2, 5, 6, 4);
+                        Stage(2, 5, 6, 4);
                     }
                     else if (var <= 30) {
-                        Stage1(3, 5, 4, 3);
+                        Stage(3, 5, 4, 3);
                     }
                     else {
-                        Stage1(3, 6, 3, 1);
+                        Stage(3, 6, 3, 1);
                     }
                 }
             }
@@ -79,7 +79,7 @@ public class CheckpointBlockSpawner : MonoBehaviour {
     }
 
 
-    private void Stage1(int min, int max, int ramp, int stack) {
+    private void Stage(int min, int max, int ramp, int stack) {
         // Picks min..max distinct block lanes. max must not exceed spawnPoints.Length, or the
         // retry loop never ends.
         int random = UnityEngine.Random.Range(min, max + 1);

@@ -61,19 +61,19 @@ public class DoubleSpawner : MonoBehaviour {
                 }
                 else {
                     if (activeTime <= 20) {
-                        Stage1(1, 3, 9, 5, false);
+                        Stage(1, 3, 9, 5, false);
                     }
                     else if (activeTime <= 30) {
-                        Stage1(2, 4, 8, 6, true);
+                        Stage(2, 4, 8, 6, true);
                     }
                     else if (activeTime <= 50) {
-                        Stage1(2, 5, 6, 8, true);
+                        Stage(2, 5, 6, 8, true);
                     }
                     else if (activeTime <= 60) {
-                        Stage1(3, 6, 5, 9, true);
+                        Stage(3, 6, 5, 9, true);
                     }
                     else {
-                        Stage1(3, 5, 6, 9, true);
+                        Stage(3, 5, 6, 9, true);
                     }
                 }
                 // Same gap curve as BlockSpawner, but driven by activeTime: 1.0x at start, about
@@ -122,7 +122,7 @@ public class DoubleSpawner : MonoBehaviour {
     /// <summary>
     /// launch decides whether blocks and ramps are flung. Stacks always go to Fling.
     /// </summary>
-    private void Stage1(int min, int max, int ramp, int stack, bool launch) {
+    private void Stage(int min, int max, int ramp, int stack, bool launch) {
         GameObject block = gameObject;
         int random = UnityEngine.Random.Range(min, max + 1);
         Blocks.Clear();

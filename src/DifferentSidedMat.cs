@@ -55,16 +55,16 @@ public class DifferentSidedMat : MonoBehaviour
                 // Child 1 takes pool[random]. The others take pool[0] tinted with the matching
                 // colour.
                 if (i != 1) {
-                    GameObject refet = transform.gameObject.transform.GetChild(i).gameObject;
-                    refet.GetComponent<Renderer>().material = pool[0];
+                    GameObject child = transform.gameObject.transform.GetChild(i).gameObject;
+                    child.GetComponent<Renderer>().material = pool[0];
                     // When random is above 8, children from index 4 on get a fixed light grey
                     // instead of the colour.
                     if (random > 8 && i >= 4) {
                         float k = 0.94509804f;
-                        refet.GetComponent<Renderer>().material.color = new UnityEngine.Color(k, k, k);
+                        child.GetComponent<Renderer>().material.color = new UnityEngine.Color(k, k, k);
                     }
                     else {
-                        refet.GetComponent<Renderer>().material.color = poolColours[random];
+                        child.GetComponent<Renderer>().material.color = poolColours[random];
                     }
                     
                 }

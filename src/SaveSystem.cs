@@ -169,13 +169,13 @@ public static class SaveSystem
     /// five gives 20 * 5 * 100 = 10000; e.g. only Scene0 = 97 gives 2000.
     /// </summary>
     public static float returnOverall(){
-        int g = PlayerPrefs.GetInt("Scene0", 0);
-        int e = PlayerPrefs.GetInt("Scene1", 0);
-        int f = PlayerPrefs.GetInt("Scene2", 0);
-        int t = PlayerPrefs.GetInt("Scene3", 0);
-        int d = PlayerPrefs.GetInt("Scene4", 0);
+        int endless = PlayerPrefs.GetInt("Scene0", 0);
+        int chaos = PlayerPrefs.GetInt("Scene1", 0);
+        int checkpoint = PlayerPrefs.GetInt("Scene2", 0);
+        int slalom = PlayerPrefs.GetInt("Scene3", 0);
+        int tiny = PlayerPrefs.GetInt("Scene4", 0);
 
-        return 20f * ((g/97f) + (e/95f) + (f/55f) + (t/152f) + (d/96f)) * 100;
+        return 20f * ((endless/97f) + (chaos/95f) + (checkpoint/55f) + (slalom/152f) + (tiny/96f)) * 100;
     }
 
     /// <summary>

@@ -12,7 +12,7 @@ public class followPlayer : MonoBehaviour
     public static bool collided;
     public static Transform target;
     public static bool frontPower = false;
-    private float var;
+    private float lift;
     public GameObject checkpointManager;
     public bool firstPerson;
     private float speed;
@@ -39,11 +39,11 @@ public class followPlayer : MonoBehaviour
         {
             if (frontPower)
             {
-                var = 3f;
+                lift = 3f;
             }
             else
             {
-                var = 0;
+                lift = 0;
             }
 
             // While a checkpoint timer runs, higher speed pulls the camera back and widens the
@@ -51,13 +51,13 @@ public class followPlayer : MonoBehaviour
             if (checkpointManager != null && checkpointManager.GetComponent<CheckpointManager>().time > 0)
             {
                 speed = checkpointManager.GetComponent<CheckpointManager>().speed;
-                transform.position = player.position + new Vector3((3) * player.position.x/ 70, var + (player.position.y + 6.25f) / 7.25f, (player.position.y - 37.25f) / 7.25f + Mathf.Lerp(-30, 0, 80/speed));
+                transform.position = player.position + new Vector3((3) * player.position.x/ 70, lift + (player.position.y + 6.25f) / 7.25f, (player.position.y - 37.25f) / 7.25f + Mathf.Lerp(-30, 0, 80/speed));
                 GetComponent<Camera>().fieldOfView = 59 + (speed - 40) * 0.8f;
             }
             else
             {
-                transform.position = player.position + new Vector3((3) * player.position.x / 70, var + (player.position.y + 6.25f) / 7.25f, (player.position.y - 37.25f) / 7.25f);
-                GetComponent<Camera>().fieldOfView = 59 + player.position.y + var * 5;
+                transform.position = player.position + new Vector3((3) * player.position.x / 70, lift + (player.position.y + 6.25f) / 7.25f, (player.position.y - 37.25f) / 7.25f);
+                GetComponent<Camera>().fieldOfView = 59 + player.position.y + lift * 5;
             }
             
             // Cameras with id above 0 ignore the computed position and use a fixed offset.

@@ -25,27 +25,27 @@ public class DifferentSidedMat : MonoBehaviour
         // childCount entries; basket holds only 3. Dice is skipped when Shape5 is 1.
         if (PlayerPrefs.GetInt("Material", 0) == 36 && PlayerPrefs.GetInt("Shape5", 2) != 1) {
             for (int i = 0; i < transform.childCount; i++) {
-                transform.gameObject.transform.GetChild(i).gameObject.GetComponent<Renderer>().material = dice[i];
+                transform.GetChild(i).gameObject.GetComponent<Renderer>().material = dice[i];
             }
         }
         else if (PlayerPrefs.GetInt("Material", 0) == 48) {
             for (int i = 0; i < transform.childCount; i++) {
-                transform.gameObject.transform.GetChild(i).gameObject.GetComponent<Renderer>().material = earth[i];
+                transform.GetChild(i).gameObject.GetComponent<Renderer>().material = earth[i];
             }
         }
         else if (PlayerPrefs.GetInt("Material", 0) == 53) {
             for (int i = 0; i < transform.childCount; i++) {
-                transform.gameObject.transform.GetChild(i).gameObject.GetComponent<Renderer>().material = box[i];
+                transform.GetChild(i).gameObject.GetComponent<Renderer>().material = box[i];
             }
         }
         else if (PlayerPrefs.GetInt("Material", 0) == 54) {
             for (int i = 0; i < transform.childCount; i++) {
-                transform.gameObject.transform.GetChild(i).gameObject.GetComponent<Renderer>().material = basket[i];
+                transform.GetChild(i).gameObject.GetComponent<Renderer>().material = basket[i];
             }
         }
         else if (PlayerPrefs.GetInt("Material", 0) == 56) {
             for (int i = 0; i < transform.childCount; i++) {
-                transform.gameObject.transform.GetChild(i).gameObject.GetComponent<Renderer>().material = tennis[i];
+                transform.GetChild(i).gameObject.GetComponent<Renderer>().material = tennis[i];
             }
         }
         else if (PlayerPrefs.GetInt("Material", 0) == 58) {
@@ -55,7 +55,7 @@ public class DifferentSidedMat : MonoBehaviour
                 // Child 1 takes pool[random]. The others take pool[0] tinted with the matching
                 // colour.
                 if (i != 1) {
-                    GameObject child = transform.gameObject.transform.GetChild(i).gameObject;
+                    GameObject child = transform.GetChild(i).gameObject;
                     child.GetComponent<Renderer>().material = pool[0];
                     // When random is above 8, children from index 4 on get a fixed light grey
                     // instead of the colour.
@@ -69,13 +69,13 @@ public class DifferentSidedMat : MonoBehaviour
                     
                 }
                 else {
-                    transform.gameObject.transform.GetChild(i).gameObject.GetComponent<Renderer>().material = pool[random];
+                    transform.GetChild(i).gameObject.GetComponent<Renderer>().material = pool[random];
                 }
             }
         }
         else if (PlayerPrefs.GetInt("Material", 0) == 60) {
             for (int i = 0; i < transform.childCount; i++) {
-                transform.gameObject.transform.GetChild(i).gameObject.GetComponent<Renderer>().material = will[i];
+                transform.GetChild(i).gameObject.GetComponent<Renderer>().material = will[i];
             }
         }
         // The skin is applied once at start.

@@ -155,9 +155,8 @@ public class DoubleSpawner : MonoBehaviour {
                         block = Instantiate(stackPrefab, spawnPoints[j].position, Quaternion.identity);
                     }
                     else {
-                        GameObject stackObject = Instantiate(stackPrefab, spawnPoints[j].position, Quaternion.identity);
-                        stackObject.GetComponent<SetTheme>().isRed = true;
-                        block = stackObject;
+                        block = Instantiate(stackPrefab, spawnPoints[j].position, Quaternion.identity);
+                        block.GetComponent<SetTheme>().isRed = true;
                     }
                     Fling(block);
                 }
@@ -181,7 +180,7 @@ public class DoubleSpawner : MonoBehaviour {
         // 22500..37500, plus a random spin.
         if (UnityEngine.Random.Range(0, 3) == 0) {
             t.GetComponent<Rigidbody>().AddForce(UnityEngine.Random.Range(-100, 100) * 100, UnityEngine.Random.Range(750f, 1250f) * 30, 0);
-            t.GetComponent<Rigidbody>().AddTorque(Vector3.one * (float)UnityEngine.Random.Range(-100, 100));
+            t.GetComponent<Rigidbody>().AddTorque(Vector3.one * UnityEngine.Random.Range(-100, 100));
         }
     }
 

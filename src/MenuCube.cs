@@ -9,7 +9,7 @@ public class MenuCube : MonoBehaviour {
 	}
     void Rotate()
     {
-        GetComponent<Rigidbody>().AddTorque(new Vector3((float)UnityEngine.Random.Range(0, 360), (float)UnityEngine.Random.Range(0, 360), (float)UnityEngine.Random.Range(0, 360)));
+        GetComponent<Rigidbody>().AddTorque(new Vector3(UnityEngine.Random.Range(0, 360), UnityEngine.Random.Range(0, 360), UnityEngine.Random.Range(0, 360)));
     }
     void Update()
     {
@@ -23,8 +23,8 @@ public class MenuCube : MonoBehaviour {
 
     private void OnMouseDown()
     {
-        GetComponent<Rigidbody>().AddForce(new Vector3(0,(float)UnityEngine.Random.Range(5, 45), 0)*5);
-        GetComponent<Rigidbody>().AddTorque(new Vector3((float)UnityEngine.Random.Range(0, 360), (float)UnityEngine.Random.Range(0, 360), (float)UnityEngine.Random.Range(0, 360))* 0.1f);
+        GetComponent<Rigidbody>().AddForce(new Vector3(0,UnityEngine.Random.Range(5, 45), 0)*5);
+        GetComponent<Rigidbody>().AddTorque(new Vector3(UnityEngine.Random.Range(0, 360), UnityEngine.Random.Range(0, 360), UnityEngine.Random.Range(0, 360))* 0.1f);
         if(counter < 100)
         {
             counter += 1;

@@ -155,7 +155,7 @@ public class PlayerMaterial : MonoBehaviour
             if (amount < 1 / 6f&&amount>-1 / 6f)
             {
                 amount += Time.deltaTime * posNeg*(0.4f);
-                thisMat.mainTextureOffset = new Vector2(increment.x + directon * (amount), increment.y + amount * (float)(-1 * (directon - 1)));
+                thisMat.mainTextureOffset = new Vector2(increment.x + directon * amount, increment.y + amount * (-1 * (directon - 1)));
             }
             else
             {

@@ -67,7 +67,7 @@ public class ShapeObject : MonoBehaviour
         if(hasChildren)
         {
             for(int i = 0; i < transform.childCount; i++){
-                (gameObject.transform.GetChild(i)).gameObject.GetComponent<Renderer>().material = manager.materials[num];
+                gameObject.transform.GetChild(i).gameObject.GetComponent<Renderer>().material = manager.materials[num];
             }
         }
         else{

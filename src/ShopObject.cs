@@ -172,7 +172,7 @@ public class ShopObject : MonoBehaviour
         if(buy && !(GameObject.Find("Panel").GetComponent<GridDrag>().isDragged)){
             shopMan.GetComponent<ShopManager>().unshuffle();
             if(PlayerPrefs.GetInt("Sound",0) == 0){
-                (shopMan.GetComponent<AudioSource>()).Play();
+                shopMan.GetComponent<AudioSource>().Play();
             }
             // Coins are only checked against the price above; this subtraction assumes that check
             // passed.
@@ -187,7 +187,7 @@ public class ShopObject : MonoBehaviour
         if(select && !(GameObject.Find("Panel").GetComponent<GridDrag>().isDragged)){
             shopMan.GetComponent<ShopManager>().unshuffle();
             if(PlayerPrefs.GetInt("Sound",0) == 0){
-                (shopMan.GetComponent<AudioSource>()).Play();
+                shopMan.GetComponent<AudioSource>().Play();
             }
             PlayerPrefs.SetInt("Material", num);
             SaveSystem.SavePlayer();

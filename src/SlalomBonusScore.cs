@@ -45,7 +45,7 @@ public class SlalomBonusScore : MonoBehaviour
         if(amount == 1){
             // Bonus per step is (0.5*n) squared: 0.25, 1, 2.25, 4, replacing the shown value
             // rather than adding to it.
-            text.text = (Mathf.Pow(0.5F * number, 2)).ToString();
+            text.text = Mathf.Pow(0.5F * number, 2).ToString();
             number += 1;
         }
         else{

@@ -51,12 +51,12 @@ public class followPlayer : MonoBehaviour
             if (checkpointManager != null && checkpointManager.GetComponent<CheckpointManager>().time > 0)
             {
                 speed = checkpointManager.GetComponent<CheckpointManager>().speed;
-                transform.position = player.position + new Vector3((3) * player.position.x/ 70, lift + (player.position.y + 6.25f) / 7.25f, (player.position.y - 37.25f) / 7.25f + Mathf.Lerp(-30, 0, 80/speed));
+                transform.position = player.position + new Vector3(3 * player.position.x / 70, lift + (player.position.y + 6.25f) / 7.25f, (player.position.y - 37.25f) / 7.25f + Mathf.Lerp(-30, 0, 80/speed));
                 GetComponent<Camera>().fieldOfView = 59 + (speed - 40) * 0.8f;
             }
             else
             {
-                transform.position = player.position + new Vector3((3) * player.position.x / 70, lift + (player.position.y + 6.25f) / 7.25f, (player.position.y - 37.25f) / 7.25f);
+                transform.position = player.position + new Vector3(3 * player.position.x / 70, lift + (player.position.y + 6.25f) / 7.25f, (player.position.y - 37.25f) / 7.25f);
                 GetComponent<Camera>().fieldOfView = 59 + player.position.y + lift * 5;
             }
             

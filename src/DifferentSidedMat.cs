@@ -60,7 +60,7 @@ public class DifferentSidedMat : MonoBehaviour
                     // When random is above 8, children from index 4 on get a fixed light grey
                     // instead of the colour.
                     if (random > 8 && i >= 4) {
-                        float k = 0.94509804f;
+                        float k = 241f / 255;
                         child.GetComponent<Renderer>().material.color = new UnityEngine.Color(k, k, k);
                     }
                     else {

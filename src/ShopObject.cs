@@ -88,12 +88,12 @@ public class ShopObject : MonoBehaviour
             {
                 // Type 15 drifts the UV a sixth of the texture in a random axis and direction,
                 // then moves the base offset by that step and picks a new one.
-                if(amount < 0.16666667F && amount > -0.16666667F){
+                if(amount < 1 / 6f && amount > -1 / 6f){
                     amount += Time.deltaTime * posNeg * 0.4F;
                     thisMat.uvRect = new Rect(increment.x + directon * amount, increment.y + amount * (-1 * (directon - 1)), 1, 1);
                 }
                 else{
-                    increment += new Vector2(0.16666667F,0.16666667F) * new Vector2(directon, -1 * (directon - 1)) * posNeg;
+                    increment += new Vector2(1 / 6f, 1 / 6f) * new Vector2(directon, -1 * (directon - 1)) * posNeg;
                     amount = 0;
                     directon = Random.Range(0,2);
                     posNeg = Random.Range(0,2) * 2 - 1;

@@ -22,7 +22,7 @@ public class TimerColour : MonoBehaviour
             // Over the last 10 seconds the text fades from grey to red as the time approaches 0.
             if (time <= 10 && !passed)
             {
-                text.color = Color.Lerp(new Color(1, 0.19607843f, 0.19607843f), new Color(0.19607843f, 0.19607843f, 0.19607843f), time / 10);
+                text.color = Color.Lerp(new Color(1, 50f / 255, 50f / 255), new Color(50f / 255, 50f / 255, 50f / 255), time / 10);
             }
         }
 
@@ -32,7 +32,7 @@ public class TimerColour : MonoBehaviour
             // back over about 1.25 s.
             if (lerpAmount < 1 && !down)
             {
-                text.color = Color.Lerp(startColor, new Color(0.19607843f, 0.19607843f, 1), lerpAmount);
+                text.color = Color.Lerp(startColor, new Color(50f / 255, 50f / 255, 1), lerpAmount);
                 lerpAmount += 10 * Time.deltaTime;
             }
             else
@@ -44,8 +44,8 @@ public class TimerColour : MonoBehaviour
             {
                 // On the way back it blends towards the current countdown colour, so it lands on
                 // the right shade.
-                returnColor = Color.Lerp(new Color(1f, 0.19607843f, 0.19607843f), new Color(0.19607843f, 0.19607843f, 0.19607843f), time / 10);
-                text.color = Color.Lerp(returnColor, new Color(0.19607843f, 0.19607843f, 1), lerpAmount);
+                returnColor = Color.Lerp(new Color(1f, 50f / 255, 50f / 255), new Color(50f / 255, 50f / 255, 50f / 255), time / 10);
+                text.color = Color.Lerp(returnColor, new Color(50f / 255, 50f / 255, 1), lerpAmount);
                 lerpAmount -= 0.8f * Time.deltaTime;
             }
 

@@ -19,6 +19,6 @@ public class colourChange : MonoBehaviour
     {
         // Background blends between the two colours over 3.4 to 3.6 s. Lerp clamps outside that
         // window.
-        Camera.main.backgroundColor = Color.Lerp(new Color(0.22352941f, 0.15294118f, 0.24705882f), new Color(0.14117648f, 0.14117648f, 0.14117648f), (Time.time - 3.4f) / 0.2f);
+        Camera.main.backgroundColor = Color.Lerp(new Color(57f / 255, 39f / 255, 63f / 255), new Color(36f / 255, 36f / 255, 36f / 255), (Time.time - 3.4f) / 0.2f);
     }
 }

@@ -22,7 +22,7 @@ public class deathExplosion : MonoBehaviour
                 if(player.GetComponent<PlayerMaterial>().Type == 36)
                 {
                     
-                    rend.material.mainTextureScale = new Vector2(1f,0.16666667f);
+                    rend.material.mainTextureScale = new Vector2(1f, 1 / 6f);
                     rend.material.mainTextureOffset = new Vector2(0, (id + 1) / 6f);
                 }
                 else if(player.GetComponent<PlayerMaterial>().Type == 60)

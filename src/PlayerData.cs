@@ -20,19 +20,19 @@ public class PlayerData
 
         mats = new int[75];
         mats[0] = 1;//start with the first mat unlocked when the game starts
-        for (int i = 1; i < 75; i++)
+        for (int i = 1; i < mats.Length; i++)
         {
             mats[i] = PlayerPrefs.GetInt("Store" + i.ToString(),0);//read the PlayerPrefs that contains a 1 or 0 which corresponds to the enabled mats in the store 
         }
         highscore = new int[7];
-        for (int i = 0; i < 7; i++)
+        for (int i = 0; i < highscore.Length; i++)
         {
             highscore[i] = PlayerPrefs.GetInt("Scene" + i.ToString(),0);
         }
         shapes = new int[15];
         //start with the normal shape unlocked
         shapes[0] = PlayerPrefs.GetInt("Shape0", 1);
-        for (int i = 1; i < 15; i++)
+        for (int i = 1; i < shapes.Length; i++)
         {
             shapes[i] = PlayerPrefs.GetInt("Shape" + i.ToString(),2);
         }

@@ -31,7 +31,7 @@ public static class SaveSystem
     public static void ReportAll(){
         string[] board = new string[] {"LEADERBOARD_ID_ENDLESS","LEADERBOARD_ID_CHAOS","LEADERBOARD_ID_CHECKPOINT","LEADERBOARD_ID_SLALOM","LEADERBOARD_ID_TINY","LEADERBOARD_ID_DOUBLE"};
         // Only slots 0 to 5 have a board; slot 6 (Daily) is stored but never reported.
-        for(int i = 0; i < 6; i++){
+        for(int i = 0; i < board.Length; i++){
             Social.ReportScore(PlayerPrefs.GetInt("Scene" + i), board[i], success => {return;});
         }
         Social.ReportScore(Mathf.RoundToInt(returnOverall()), "LEADERBOARD_ID_OVERALL", success => {return;});
